@@ -258,7 +258,7 @@ public class DragItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         {
             if (curTower.data.level == Singleton<UserDataMgr>.Instance.curMaxTowerLv)
             {
-                UIMgr.Instance.showTip("最高等级的萌龙可不想被卖掉", 40);
+                UIMgr.Instance.showTip("最高等级的萌龙可不想被卖掉", fontsize: 40);
             }
             else
             {

@@ -4,17 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Effects a hit can apply to an enemy; none leaves speed and damage unchanged.
-/// </summary>
-public enum Debuff
-{
-    slowDown,
-    crit,
-    faint,
-    none,
-}
-
-/// <summary>
 /// Pooled enemy that walks the posList waypoints, takes hits with optional debuffs, pays coins on
 /// death and returns to the pool.
 /// </summary>

@@ -129,7 +129,7 @@ public class LayerHome : LayerBase
 
     void initBullectPool()
     {
-        ObjectPoolSingleton.Instance.initPool("Bullect", Instance.node_bullectParent);
+        ObjectPoolSingleton.Instance.initPool("Bullect", Instance.node_bullectParent, 10);
     }
 
     void initAirPosList()

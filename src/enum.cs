@@ -50,7 +50,8 @@ public enum GameMode
 {
 	Develop,
 	Release,
-	Normal
+	Normal,
+	Test
 }
 /// <summary>
 /// 发行渠道
