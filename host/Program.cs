@@ -26,7 +26,8 @@ static class Program
             if (words[0] == "quit") break;
             try { Run(words, line.Trim()); }
             catch (Exception e) { Console.WriteLine("[error] " + line.Trim() + ": " + (e.InnerException ?? e).Message); }
-            Player.EndOfFrame();
+            // A player's input lands in a frame of its own.
+            if (words[0] != "wait" && words[0] != "screen") Player.Frame();
         }
         PlayerPrefs.Save();
     }

@@ -77,7 +77,7 @@ public class PanelAir : PanelBase
         for (int i = 0; i < count; i++)
         {
             LayerHome.Instance.airSupplyTowerCyclical();
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSecondsRealtime(0.1f);
         }
         close();
     }

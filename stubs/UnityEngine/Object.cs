@@ -239,6 +239,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }

@@ -125,6 +125,7 @@ namespace UnityEngine
             {
                 if (co.done || mb.destroyed || co.yieldFrame == Time.frameCount) continue;
                 if (co.waitFor is WaitForSeconds && Time.time < co.waitUntil) continue;
+                if (co.waitFor is WaitForSecondsRealtime && Time.unscaledTime < co.waitUntil) continue;
                 if (co.waitFor is AsyncOperation op && !op.isDone) continue;
                 if (co.waitFor is Coroutine inner && !inner.done) continue;
                 Advance(co);
@@ -149,6 +150,7 @@ namespace UnityEngine
                 co.yieldFrame = Time.frameCount;
                 if (top.Current is IEnumerator nested) { co.stack.Push(nested); continue; }
                 if (top.Current is WaitForSeconds w) co.waitUntil = Time.time + w.seconds;
+                if (top.Current is WaitForSecondsRealtime r) co.waitUntil = Time.unscaledTime + r.seconds;
                 return;
             }
         }
