@@ -86,8 +86,11 @@ public sealed class Play : IDisposable
                 continue;
             }
             path.RemoveRange(depth, path.Count - depth);
+            // Objects of one name under one parent: the second is "name#2", and so on.
+            string prefix = string.Join("/", path.Append(""));
+            for (int n = 2; cur.ContainsKey(prefix + name); n++) name = name.Split('#')[0] + "#" + n;
             path.Add(name);
-            cur.TryAdd(string.Join("/", path), text);
+            cur.Add(prefix + name, text);
         }
         return screens;
     }
