@@ -176,7 +176,7 @@ public class ShopCell : MonoBehaviour
                     if (Singleton<UserDataMgr>.Instance.diamond >= data.gem)
                     {
                         Singleton<UserDataMgr>.Instance.onCellChange(new data_cell(i, data.level));
-                        Singleton<UserDataMgr>.Instance.onDiaChange(data.gem);
+                        Singleton<UserDataMgr>.Instance.onDiaChange(-data.gem);
                     }
                     else
                     {
