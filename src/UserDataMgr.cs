@@ -242,7 +242,7 @@ public class UserDataMgr : Singleton<UserDataMgr>
         }
         else
         {
-            if (coin >= num)
+            if (coin >= num.getOpposite())
             {
                 coin += num;
             }
@@ -276,7 +276,7 @@ public class UserDataMgr : Singleton<UserDataMgr>
         }
         else
         {
-            if (diamond >= num)
+            if (diamond >= num.getOpposite())
             {
                 diamond += num;
             }

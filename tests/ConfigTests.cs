@@ -6,8 +6,7 @@ public class ConfigTests
     [Fact]
     public void Init_loads_all_nine_tables_and_the_lookups_hit()
     {
-        var config = ConfigDataMgr.Instance;
-        lock (config) { if (config.data_TowerInfos == null) config.init(); }
+        var config = World.Config();
         Assert.Equal(Enumerable.Range(1, 60), config.data_TowerInfos.Select(t => t.level));
         Assert.True(config.data_LvEnemyInfoDic.TryGetValue("1/1", out var wave));
         Assert.True(config.data_EnemyInfoDic.ContainsKey(wave.enemyId1));

@@ -1,6 +1,7 @@
 using System;
 using Xunit;
 
+[Collection("world")]
 public class EventCenterTests
 {
     [Fact]
