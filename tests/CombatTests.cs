@@ -50,7 +50,7 @@ public class CombatTests
     [Fact]
     public void The_rage_buff_costs_three_diamonds_or_an_ad_and_doubles_the_fire_rate()
     {
-        using var play = new Play().Returning(("cellList", Cells(1)), ("diamond", new BigInt(3)), ("playerLv", 61));
+        using var play = new Play().Returning(("cellList", Cells(1)), ("diamond", new BigInt(3)), NoWaves);
         string buff = $"click {Home} OnBuffClick\nwait 0.5\n";
         var screens = Screens(play.Run("wait 3\n" + buff + $"click {Panels}PanelBuff onBuyBtnClick\nwait 1\nscreen\n" +
             buff + $"click {Panels}PanelBuff onBuyBtnClick\nscreen\nclick {Panels}PanelBuff onAdBtnClick\nwait 1\nscreen\n"));
@@ -67,7 +67,7 @@ public class CombatTests
     {
         // 100 hours and 30 s away: 13620 weighted seconds at 1 coin a second (the dearest coin
         // dragon for highest level 9 costs 5020) with one dragon of the highest level.
-        using var play = new Play().Returning(("cellList", Cells(9)), ("curMaxTowerLv", 9), ("playerLv", 61));
+        using var play = new Play().Returning(("cellList", Cells(9)), ("curMaxTowerLv", 9), NoWaves);
         string away() { play.Set(("lastExitTime", Tools.GetCurTime() - 100 * 3600 - 30)); return "wait 3\nscreen\n"; }
         long coin() => long.Parse(Newtonsoft.Json.JsonConvert.DeserializeObject<BigInt>((string)play.Saved()["coin"]).value);
 

@@ -6,8 +6,6 @@ using static Play;
 public class HomeTests
 {
     const string Buy = "click " + Home + " OnBuyTowerClick\n";
-    // No wave rows for player level 61: no enemies, so no coins from kills.
-    static readonly (string, object) NoWaves = ("playerLv", 61);
 
     [Fact]
     public void Buying_takes_coins_fills_the_first_empty_cell_and_raises_the_price()

@@ -5,7 +5,6 @@ using static Play;
 // Jobs 11 to 17: the shop, the air ship, settings, the lucky wheel, the red packet, stats, sound.
 public class PanelTests
 {
-    static readonly (string, object) NoWaves = ("playerLv", 61);
     const string Shop = Panels + "PanelShop/panel/scroll/content/";
 
     [Fact]

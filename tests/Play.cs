@@ -14,6 +14,8 @@ public sealed class Play : IDisposable
     public const string TipText = "SceneHome/Canvas/PanelMask/PanelTip/par/desc";
     public const string Coin = Home + "/img_coin/text_coin";
     public const string Dia = Home + "/img_gem/text_dia";
+    // No wave rows for player level 61: no enemies, so no coins from kills.
+    public static readonly (string, object) NoWaves = ("playerLv", 61);
     public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 
     // A new player ticks the privacy toggle and starts.
