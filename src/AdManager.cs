@@ -230,6 +230,7 @@ public class AdManager
     /// </summary>
     public static void rewardAdCB()
     {
+        Singleton<UserDataMgr>.Instance.onRewardAdCountChange();
         switch (Singleton<UserDataMgr>.Instance.adName)
         {
             case "rage":

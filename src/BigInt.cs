@@ -167,9 +167,9 @@ public class BigInt
     }
     public static BigInt operator *(BigInt num1, float num2)
     {
-        // The factor is kept to two decimal places by scaling. Example: 1.5f becomes 150, so "40"
+        // The factor is rounded to two decimal places by scaling. Example: 1.5f becomes 150, so "40"
         // * 150 = "6000", and dividing by 100 gives "60". The fraction of the result is truncated.
-        int value = (int)(Math.Round(num2, 2) * 100);
+        int value = (int)Math.Round(num2 * 100);
         BigInt temp =  num1 * value;
         temp.value = temp.value.Divide(100);
         return temp;

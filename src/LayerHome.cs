@@ -98,7 +98,7 @@ public class LayerHome : LayerBase
     }
     private void Start()
     {
-        AudioSourceManager.Instance.PlayAudio("BGM");
+        AudioSourceManager.Instance.PlayAudio("BGM", 0);
         onPlayerLvChange();
         initNodeCell();
         onCoinChange();

@@ -52,7 +52,7 @@ public class PanelRed : PanelBase
         text_yue.text = string.Format("余额:{0}{1}",Singleton<UserDataMgr>.Instance.red/100f, Singleton<UserDataMgr>.Instance.str_yuan);
         text_tip2.text = string.Format("满30{0}可以{1}", Singleton<UserDataMgr>.Instance.str_yuan, Singleton<UserDataMgr>.Instance.str_ti);
         text_btn.text = Singleton<UserDataMgr>.Instance.str_ti;
-        text_tip_tix.text = string.Format("{0}{1}额达到30.00{2}方可{3}", Singleton<UserDataMgr>.Instance.str_red, Singleton<UserDataMgr>.Instance.str_yuan, Singleton<UserDataMgr>.Instance.str_jin, Singleton<UserDataMgr>.Instance.str_ti);
+        text_tip_tix.text = string.Format("{0}{1}额达到30.00{2}方可{3}", Singleton<UserDataMgr>.Instance.str_red, Singleton<UserDataMgr>.Instance.str_jin, Singleton<UserDataMgr>.Instance.str_yuan, Singleton<UserDataMgr>.Instance.str_ti);
     }
 
     public void init(int type)
@@ -100,7 +100,7 @@ public class PanelRed : PanelBase
         //刷新显示
         if (Singleton<UserDataMgr>.Instance.customRed == 0)
         {
-            Singleton<UserDataMgr>.Instance.onRedAdCountChange();
+            Singleton<UserDataMgr>.Instance.onRedCountChange();
 
             LayerHome.Instance.pollingRed(curRewrd);
         }

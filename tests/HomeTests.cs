@@ -11,11 +11,13 @@ public class HomeTests
     public void Buying_takes_coins_fills_the_first_empty_cell_and_raises_the_price()
     {
         using var play = new Play().Returning(NoWaves);
-        var s = Screen(play.Run("wait 3\n" + Buy + "screen\n"));
+        var screens = Screens(play.Run("wait 3\n" + Buy + "screen\n" + Buy + "screen\n"));
+        var s = screens[0];
         Assert.Equal("1.9K", s[Coin]);
         Assert.Equal("Lv.1", s[Lv(0)]);
         Assert.True(s.ContainsKey(Tower(0)));
         Assert.Equal("107", s[Home + "/btn_buy/text_buyTowerCost"]);
+        Assert.Equal("114", screens[1][Home + "/btn_buy/text_buyTowerCost"]);   // 100 × round(1.07², 2)
 
         play.Set(("coin", new BigInt(50)));
         Assert.Equal("金币不足", Screen(play.Run("wait 3\n" + Buy + "screen\n"))[TipText]);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 using static Play;
 
@@ -60,6 +61,7 @@ public class PanelTests
         var screens = Screens(output);
         Assert.True(screens[0].ContainsKey(p + "/panel/node_develop/input_tower"));
         Assert.True(screens[0].ContainsKey("SceneHome/AudioSourceManager/button"));   // effects play by name
+        Assert.True(screens[0].ContainsKey("SceneHome/AudioSourceManager/BGM"));      // the music loops on
         Assert.Equal("请输入1-60的正整数", screens[1][TipText]);
         Assert.Equal("请输入1-60的正整数", screens[2][TipText]);
         Assert.False(screens[2].ContainsKey("SceneHome/AudioSourceManager/button"));  // sound off: none
@@ -69,6 +71,7 @@ public class PanelTests
         // Outside Develop mode the test tools are hidden; the switches come back as saved.
         var s = Screen(play.Run("wait 3\n" + $"click {Home} OnSettingClick\nwait 0.5\nclick {p} onAudioClick\nscreen\n"));
         Assert.False(s.ContainsKey(p + "/panel/node_develop"));
+        Assert.False(s.ContainsKey("SceneHome/AudioSourceManager/BGM"));              // music off: not started
         Assert.Equal("0", play.Saved()["_audio"].ToString());
     }
 
@@ -100,13 +103,21 @@ public class PanelTests
         string p = Panels + "PanelRed";
         string output = play.Run("wait 3\n" + $"click {Home} onRedClick\nwait 0.5\nclick {p} onTiXClick\nscreen\nclick {p} onConfirmClick\n" +
             $"click {p} onCloseClick\nwait 1\nscreen\nclick {Home} onRedClick\nwait 0.5\nscreen\nclick {p} onOpenClick\nwait 1\nscreen\n" +
-            $"click {p} onCloseClick2\nwait 1\nscreen\n", "Develop");
+            $"click {p} onCloseClick2\nwait 1\nscreen\nclick {Home} onRedClick\nwait 0.5\nclick {p} onCloseClick\nwait 1\n" +
+            $"click {Home} onRedClick\nwait 0.5\nclick {p} onOpenClick\nwait 1\n", "Develop");
         var screens = Screens(output);
-        Assert.True(screens[0].ContainsKey(p + "/panel/node_tip/text_tip_tix"));
+        var u = new UserDataMgr();
+        Assert.Equal(u.str_red + u.str_jin + "额达到30.00" + u.str_yuan + "方可" + u.str_ti, screens[0][p + "/panel/node_tip/text_tip_tix"]);
         Assert.True(screens[1].ContainsKey(Home + "/btn_red/img_red2"));          // kept: the button holds a packet
         Assert.True(screens[2].ContainsKey(p + "/panel/node_red1/btn_open"));
-        int red = int.Parse(play.Saved()["red"].ToString());
+        // Each packet counts one ad and one packet paid; the stats request carries the count.
+        var first = Regex.Match(output, @"rlg\.php\?device=.*&cnt=1&mm=(\d+)&num=\1\s");
+        int red = int.Parse(first.Groups[1].Value);
         Assert.InRange(red, 100, 300);                                           // Data_RedReward's first row
+        var second = Regex.Match(output, @"&cnt=2&mm=(\d+)&num=(\d+)");
+        Assert.InRange(int.Parse(second.Groups[2].Value), 80, 200);              // and its second
+        Assert.Equal(red + int.Parse(second.Groups[2].Value), int.Parse(second.Groups[1].Value));
+        Assert.Equal("2", play.Saved()["sum_redAdCount"].ToString());
         Assert.Equal(red / 100f + "元", screens[3][p + "/panel/node_red2/text_yuan"]);
         Assert.Contains("rlg.php?device=", output);
         Assert.Contains("请求成功--red", output);
@@ -118,9 +129,9 @@ public class PanelTests
     public void Going_to_the_background_sends_the_players_figures()
     {
         using var play = new Play().Returning(("curMaxTowerLv", 7), NoWaves);
-        string output = play.Run("wait 3\npause\nresume\n");
+        string output = play.Run("wait 3\n" + $"click {Home} OnBuffClick\nwait 0.5\nclick {Panels}PanelBuff onAdBtnClick\nwait 1\npause\nresume\n");
         Assert.Contains("进入后台", output);
-        Assert.Contains("ping.php?device=stand-in-device&ua=U3RhbmRJbg==&os=0&version=1.0.0&tower=7&playerlv=61&wave=1&gem=0&mm=0", output);
+        Assert.Contains("ping.php?device=stand-in-device&ua=U3RhbmRJbg==&os=0&version=1.0.0&tower=7&playerlv=61&wave=1&gem=0&mm=0&adv=1&", output);
         Assert.Contains("请求成功--data", output);
         Assert.Contains("进入前台", output);
     }
