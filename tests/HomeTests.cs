@@ -38,11 +38,12 @@ public class HomeTests
             $"drag {Tower(2)} {Home}/btn_delete\n" +    // sell level 2 (price 220) for 176
             $"drag {Tower(3)} {Home}/btn_delete\nscreen\n" + // the highest level is kept
             $"wait 1\ndrag {Tower(3)} {Tower(4)}\nscreen\n");  // a new highest level
-        var refused = Screens(output)[0];
+        var screens = Screens(output);
+        var refused = screens[0];
         Assert.Equal("最高等级的萌龙可不想被卖掉", refused[TipText]);
         Assert.Equal("Lv.3", refused[Lv(3)]);
         Assert.False(refused.ContainsKey(Tower(2)));
-        var s = Screens(output)[1];
+        var s = screens[1];
         Assert.Equal("2.18K", s[Coin]);
         Assert.Equal("Lv.4", s[Lv(4)]);
         Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.False(s.ContainsKey(Tower(i)), "cell " + i));

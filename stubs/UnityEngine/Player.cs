@@ -59,14 +59,7 @@ namespace UnityEngine
             foreach (var t in go.transform.children) StopCoroutinesIn(t.gameObject);
         }
 
-        static IEnumerable<GameObject> All()
-        {
-            var list = new List<GameObject>();
-            void Walk(Transform t) { list.Add(t.gameObject); foreach (var c in t.children) Walk(c); }
-            foreach (var r in roots.ToList()) Walk(r.transform);
-            return list;
-        }
-        static List<MonoBehaviour> Behaviours() => All().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        static List<MonoBehaviour> Behaviours() => roots.ToList().SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).ToList();
 
         // One frame of FixedStep game time (scaled by Time.timeScale).
         public static void Frame()
