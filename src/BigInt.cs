@@ -62,7 +62,7 @@ public class BigInt
             temp.value = num1.value.Reduce(num2.value);
             if (num1.value.Compare(num2.value))
             {
-                temp.positiveNumber = num1.positiveNumber;
+                temp.positiveNumber = num1.positiveNumber || temp.value == "0";
             }
             else
             {
@@ -79,7 +79,7 @@ public class BigInt
         BigInt temp = new BigInt();
         if (num1.value.Compare(num2))
         {
-            temp.positiveNumber = num1.positiveNumber;
+            temp.positiveNumber = num1.positiveNumber || num1.value == num2;
             if (num1.positiveNumber)
             {
                 temp.value = num1.value.Add(num2);
@@ -144,7 +144,7 @@ public class BigInt
             temp.value = num1.value.Reduce(num2.value);
             if (num1.value.Compare(num2.value))
             {
-                temp.positiveNumber = num1.positiveNumber;
+                temp.positiveNumber = num1.positiveNumber || temp.value == "0";
             }
             else
             {
@@ -161,8 +161,8 @@ public class BigInt
     public static BigInt operator *(BigInt num1, int num2)
     {
         BigInt temp = new BigInt();
-        temp.value = num1.value.Ride(num2);
-        temp.positiveNumber = num1.positiveNumber;
+        temp.value = num1.value.Ride(Math.Abs(num2));
+        temp.positiveNumber = num1.positiveNumber == (num2 >= 0);
         return temp;
     }
     public static BigInt operator *(BigInt num1, float num2)
@@ -193,16 +193,11 @@ public class BigInt
     public static BigInt operator /(BigInt num1, string num2)
     {
         BigInt temp = new BigInt();
-        // The float ratio becomes the digit string, so fractions such as "0.5" can end up in
-        // value.
-        temp.value = (num1.value.Divid1(num2)).ToString();
+        // The float ratio is truncated to a whole number for the digit string.
+        temp.value = ((long)num1.value.Divid1(num2)).ToString();
         temp.positiveNumber = num1.positiveNumber;
         return temp;
     }
-    /// <summary>
-    /// Compare1 returns true for equal strings, so this operator, and the other &gt; and &lt;
-    /// overloads that call it, are also true when the magnitudes are equal.
-    /// </summary>
     public static bool operator >(BigInt num1, BigInt num2)
     {
         if (num1.positiveNumber == num2.positiveNumber)
@@ -244,7 +239,7 @@ public class BigInt
             }
             else
             {
-                return num2.ToString().Compare1(num1.value);
+                return Math.Abs(num2).ToString().Compare1(num1.value);
             }
         }
         else
@@ -292,7 +287,7 @@ public class BigInt
             }
             else
             {
-                return num1.value.Compare1(num2.ToString());
+                return num1.value.Compare1(Math.Abs(num2).ToString());
             }
         }
         else
@@ -366,7 +361,7 @@ public class BigInt
             }
             else
             {
-                return num2.ToString().Compare(num1.value);
+                return Math.Abs(num2).ToString().Compare(num1.value);
             }
         }
         else
@@ -384,7 +379,7 @@ public class BigInt
             }
             else
             {
-                return num1.value.Compare(num2.ToString());
+                return num1.value.Compare(Math.Abs(num2).ToString());
             }
         }
         else
@@ -404,7 +399,7 @@ public class BigInt
     }
     public static bool operator ==(BigInt num1, int num2)
     {
-        return num1.value == num2.ToString() && num1.positiveNumber == (num2 >= 0);
+        return num1.value == Math.Abs(num2).ToString() && num1.positiveNumber == (num2 >= 0);
     }
     public static bool operator !=(BigInt num1, BigInt num2)
     {
@@ -416,7 +411,7 @@ public class BigInt
     }
     public static bool operator !=(BigInt num1, int num2)
     {
-        return num1.value != num2.ToString() || num1.positiveNumber != (num2 >= 0);
+        return num1.value != Math.Abs(num2).ToString() || num1.positiveNumber != (num2 >= 0);
     }
 
 }
@@ -594,8 +589,7 @@ public static class BigIntExpand
         return true;
     }
     /// <summary>
-    /// Same as Compare, except that a differing digit must be strictly greater. Equal strings still
-    /// return true.
+    /// Same as Compare, except that it is strict: equal strings return false.
     /// </summary>
     public static bool Compare1(this string strNum1, string strNum2)
     {
@@ -616,7 +610,7 @@ public static class BigIntExpand
                 return int.Parse((strNum1[i]).ToString()) > int.Parse((strNum2[i]).ToString());
             }
         }
-        return true;
+        return false;
     }
     /// <summary>
     /// 乘法运算核心

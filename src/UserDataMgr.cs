@@ -410,6 +410,7 @@ public class UserDataMgr : Singleton<UserDataMgr>
         {
             buffTargetTime = Tools.GetCurTime() + 30;
         }
+        PlayerPrefs.SetInt("buffTargetTime", buffTargetTime);
     }
 
     //获取塔的购买价格
@@ -679,7 +680,7 @@ public class UserDataMgr : Singleton<UserDataMgr>
         }
         // Once the ad count goes past the reward table, every payout is 1 (0.01 yuan); at or below
         // that, row sum_redAdCount-1 is used, so the count must already be at least 1.
-        if (sum_redAdCount > ConfigDataMgr.Instance.data_RedRewards.Length)
+        else if (sum_redAdCount > ConfigDataMgr.Instance.data_RedRewards.Length)
         {
             result = 1;
         }

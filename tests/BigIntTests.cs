@@ -14,6 +14,12 @@ public class BigIntTests
         Assert.Equal(new BigInt("49"), new BigInt(150) * 0.33f);
         Assert.Equal(new BigInt("12"), new BigInt("12345") / 1000);
         Assert.Equal(new BigInt("5", false), new BigInt(-5));
+        // Equal magnitudes of opposite signs give +0; a negative factor flips the sign; a string
+        // divisor keeps the whole part.
+        Assert.Equal(new BigInt(0), new BigInt(-5) + new BigInt(5));
+        Assert.Equal(new BigInt(0), new BigInt(-5) - new BigInt(-5));
+        Assert.Equal(new BigInt(-10), new BigInt(5) * -2);
+        Assert.Equal(new BigInt(2), new BigInt(5) / "2");
     }
 
     [Fact]
@@ -26,6 +32,13 @@ public class BigIntTests
         Assert.True(new BigInt(2000) >= new BigInt(2000));
         Assert.True(new BigInt("0") == 0);
         Assert.False(new BigInt("1", false) >= 0);
+        // Strict comparisons are false for equal values; a negative int compares by its magnitude.
+        Assert.False(new BigInt(7) > new BigInt(7));
+        Assert.False(new BigInt(7) < new BigInt(7));
+        Assert.True(new BigInt(-5) == -5);
+        Assert.False(new BigInt(-5) > -3);
+        Assert.True(new BigInt(-15) < -5);
+        Assert.True(new BigInt(-15) <= -5);
     }
 
     [Fact]

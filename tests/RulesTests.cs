@@ -39,10 +39,12 @@ public class RulesTests
     }
 
     [Fact]
-    public void Red_packets_pay_1_past_the_table_else_a_draw_from_the_row()
+    public void Red_packets_pay_a_custom_amount_else_1_past_the_table_else_a_draw_from_the_row()
     {
-        u.customRed = 0;
         u.sum_redAdCount = World.Config().data_RedRewards.Length + 1;
+        u.customRed = 50;
+        Assert.Equal(50, u.getRedByRedAdCount());
+        u.customRed = 0;
         Assert.Equal(1, u.getRedByRedAdCount());
         u.sum_redAdCount = 15;
         var row = World.Config().data_RedRewards[14];
