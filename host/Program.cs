@@ -53,11 +53,11 @@ static class Program
                 break;
             case "drag":
                 var from = Find(w[1]);
-                var to = Find(w[2]);
+                var to = w[2] == "-" ? null : Find(w[2]);
                 var data = new PointerEventData(EventSystem.current)
                 {
-                    position = to.transform.position,
-                    pointerCurrentRaycast = new RaycastResult { gameObject = to, depth = 1 },
+                    position = (to ?? from).transform.position,
+                    pointerCurrentRaycast = new RaycastResult { gameObject = to, depth = to == null ? 0 : 1 },
                 };
                 ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
                 ExecuteEvents.Execute(from, data, ExecuteEvents.dragHandler);

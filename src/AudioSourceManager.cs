@@ -16,7 +16,7 @@ public class AudioSourceManager : MonoBehaviour
         get
         {
             if (_instance == null)
-                _instance = new AudioSourceManager();
+                _instance = FindObjectOfType<AudioSourceManager>();
             return _instance;
         }
     }
@@ -94,6 +94,7 @@ public class AudioSourceManager : MonoBehaviour
                 Destroy(item.gameObject);
             }
         }
+        audioSourceList.RemoveAll(item => !item || item.clip.name == audioName);
     }
 
     public void StopAudio(bool isStop)

@@ -33,7 +33,7 @@ public class Bullect : MonoBehaviour
         arrived = false;
 
         //设定武器的类型
-        img_weapon.overrideSprite = LayerHome.Instance.bullectSpriteList[tower.data.weaponType - 1];
+        img_weapon.overrideSprite = LayerHome.Instance.bullectSpriteList[tower.data.weaponType];
         img_weapon.SetNativeSize();
     }
 

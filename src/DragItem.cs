@@ -63,7 +63,7 @@ public class DragItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         }
         else
         {
-            objectTag = eventData.pointerCurrentRaycast.gameObject.tag;
+            objectTag = eventData.pointerCurrentRaycast.gameObject != null ? eventData.pointerCurrentRaycast.gameObject.tag : null;
             // The tag is a string compare only; any tag other than Cell, Tower or Delete falls
             // through to the return-to-origin branch.
             if (objectTag != null)
@@ -247,14 +247,14 @@ public class DragItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             Debug.Log("引导合成/移动 ");
             // Guide step 5 only advances when the tower ends up in a different cell than it
             // started in.
-            if (curTower.transform.parent.GetComponent<NodeCell>().data.Index != curCell.data.Index)
+            if (curTower.transform.parent != parent.transform && curTower.transform.parent.GetComponent<NodeCell>().data.Index != curCell.data.Index)
             {
                 LayerHome.Instance.onGuideIndexAdd();
             }
         }
 
 
-        if (eventData.pointerCurrentRaycast.gameObject.tag == "Delete")
+        if (eventData.pointerCurrentRaycast.gameObject != null && eventData.pointerCurrentRaycast.gameObject.tag == "Delete")
         {
             if (curTower.data.level == Singleton<UserDataMgr>.Instance.curMaxTowerLv)
             {

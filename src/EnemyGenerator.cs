@@ -133,6 +133,13 @@ public class EnemyGenerator : MonoSingleton<EnemyGenerator>
         // Uses >= so an extra death event still closes the wave.
         if (m_deadCount + m_arrivedCount >= m_enemyCount1 + m_enemyCount2)
         {
+            // A wave that an enemy reached the end of is lost, even when a death is its last event.
+            if (m_arrivedCount > 0)
+            {
+                m_arrivedCount--;
+                onEnemyArrived();
+                return;
+            }
             if (!AdManager.nativeAdState())
             {
                 AdManager.loadNativeAd();

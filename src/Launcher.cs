@@ -26,6 +26,7 @@ public class Launcher : MonoBehaviour
     void initanim()
     {
         tip.transform.DOKill();
+        seq?.Kill();
         seq = DOTween.Sequence();
         seq.Append(tip.GetComponent<CanvasGroup>().DOFade(1, 0.2f));
         seq.Insert(1, tip.GetComponent<CanvasGroup>().DOFade(0, 0.2f));

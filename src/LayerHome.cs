@@ -60,7 +60,7 @@ public class LayerHome : LayerBase
         {
             if (_instance == null)
             {
-                _instance = new LayerHome();
+                _instance = FindObjectOfType<LayerHome>();
             }
             return _instance;
         }
@@ -364,9 +364,9 @@ public class LayerHome : LayerBase
         }
         buyTowerPrice = data_buyTower.getPrice() * Singleton<UserDataMgr>.Instance.getTowerPriceRatio(data_buyTower.level);
         text_buyTowerCost.text = buyTowerPrice.getStr2();
-        if (data.towerLv <= 60)
+        if (data_buyTower.level <= 60)
         {
-            img_buyBtn_tower.overrideSprite = spriteList[data.towerLv - 1];
+            img_buyBtn_tower.overrideSprite = spriteList[data_buyTower.level - 1];
             img_buyBtn_tower.SetNativeSize();
             img_buyBtn_tower.transform.localScale = new Vector3(.4f, .4f);
         }

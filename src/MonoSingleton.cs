@@ -11,7 +11,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>,new()
         get
         {
             if(instance == null)
-                instance = new T();
+                instance = FindObjectOfType<T>();
             return instance;
         }
     }
@@ -22,7 +22,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>,new()
     /// </summary>
     protected virtual void Awake()
     {
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = this as T;
         }

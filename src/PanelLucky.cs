@@ -137,6 +137,8 @@ public class PanelLucky : PanelBase
     public void onCloseClick()
     {
         AudioSourceManager.Instance.PlayAudio("button");
+        // A spin still running is finished now, so its reward is not lost with the panel.
+        node_table.DOKill(true);
         close();
     }
 }

@@ -37,6 +37,8 @@ public class PanelRed : PanelBase
     private void OnDestroy()
     {
         EventCenter.RemoveListener(EventType.onRedAdCB, onRedAdCB);
+        t1.Kill();
+        t2.Kill();
     }
 
     // Start is called before the first frame update

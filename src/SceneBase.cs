@@ -128,6 +128,7 @@ public  class SceneBase : MonoBehaviour
         if (go == null)
         {
             UIMgr.Instance.setBlockState(false);
+            isSwitchingLayer = false;
             return;
         }
         // A successful switch closes every open panel and clears the open list, so any panel can
@@ -171,6 +172,7 @@ public  class SceneBase : MonoBehaviour
 
         // The callback runs once the show tween has started, not after it finishes.
         AddPanel(go, panelname, showAnim);
+        if (go == null) return;
         if (callback != null)
         {
             callback();
@@ -207,6 +209,7 @@ public  class SceneBase : MonoBehaviour
         var go = UIMgr.Instance.instantiateGameObjectByName(panelname, UIMgr.Instance.panelParent);
 
         AddPanel(go, panelname, showAnim);
+        if (go == null) return;
         if (methodName != "")
         {
             // SendMessage calls the named method on any component of the panel object and passes
@@ -227,6 +230,7 @@ public  class SceneBase : MonoBehaviour
         if (go == null)
         {
             UIMgr.Instance.setBlockState(false);
+            isAddingPanel = false;
             return;
         }
         // Every panel except PanelRound pauses scaled time, which is why the tweens below use

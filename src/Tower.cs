@@ -48,7 +48,7 @@ public class Tower : MonoBehaviour
 
         if (data.level > 0)
         {
-            text_lv.text = "";
+            text_lv.text = "Lv." + data.level;
         }
         else
         {
@@ -88,7 +88,7 @@ public class Tower : MonoBehaviour
                 // Index level - 1 + 1 picks the config entry one above the current level, since
                 // entries are stored at level - 1.
                 data = Singleton<ConfigDataMgr>.Instance.data_TowerInfos[data.level - 1 + 1];
-                lv = data.level + 1;
+                lv = data.level;
                 if (data.level > 0)
                 {
                     Debug.Log("等级x" + lv);

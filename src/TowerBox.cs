@@ -12,7 +12,9 @@ public class TowerBox : MonoBehaviour
     {
         isopen = false;
         this.data = data;
-        // Opens by itself after three seconds if not clicked.
+        // Opens by itself after three seconds if not clicked; a timer left from the box's last use
+        // is cancelled first.
+        CancelInvoke();
         Invoke("onClick", 3);
         dragon.animation.Play("1", 0);
         dragonNode.localPosition = new Vector3(0, 90);

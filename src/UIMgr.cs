@@ -87,7 +87,7 @@ public class UIMgr : MonoBehaviour
                 saceneName += "play/ScenePlay";
                 break;
             default:
-                break;
+                return;
         }
         var go = Resources.Load(saceneName);
         var loadedgo = Instantiate(go) as GameObject;

@@ -45,6 +45,13 @@ public class CombatTests
         Assert.Equal("1/3", screens[3][Home + "/node_lv/text_wave"]);
         Assert.Equal(1, Count(screens[3], Enemies));
         Assert.Equal("1", play.Saved()["CanChangeWaveState"].ToString());
+
+        // A dragon (weapon type 0) bought after the first arrival kills the other two: still lost.
+        using var late = new Play().Returning(("cellList", Cells(-1, -1, -1, -1)), ("curMaxTowerLv", 20), ("coin", new BigInt(new string('9', 30))));
+        output = late.Run($"wait 3\nwait 27.5\nclick {Home} OnBuyTowerClick\nwait 15\n");
+        Assert.DoesNotContain("[error]", output);
+        Assert.DoesNotContain("抵达次数2", output);
+        Assert.Contains("本次失败 再来一轮", output);
     }
 
     [Fact]

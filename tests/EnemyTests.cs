@@ -13,6 +13,11 @@ public class EnemyTests
         var u = UserDataMgr.Instance;
         u.coin = new BigInt(0);
         u.accumulativeCoin = new BigInt(0);
+        // The home layer the enemy reads its path and tip parent from, without its Start or waves.
+        var home = Object.Instantiate(Resources.Load<GameObject>("ui/prefab/home/LayerHome")).GetComponent<LayerHome>();
+        home.enabled = false;
+        Object.Destroy(home.GetComponentInChildren<EnemyGenerator>());
+        Player.EndOfFrame();
         var enemy = Object.Instantiate(Resources.Load<GameObject>("ui/prefab/game/Enemy")).GetComponent<Enemy>();
         enemy.init(World.Config().data_EnemyInfoDic[1], 0);   // hp 30, reward 20
         enemy.posLsit = new[] { World.Rect(0, 0).transform, World.Rect(5000, 0).transform };

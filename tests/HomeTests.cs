@@ -15,7 +15,7 @@ public class HomeTests
         var s = screens[0];
         Assert.Equal("1.9K", s[Coin]);
         Assert.Equal("Lv.1", s[Lv(0)]);
-        Assert.True(s.ContainsKey(Tower(0)));
+        Assert.Equal("Lv.1", s[Tower(0) + "/text_lv"]);
         Assert.Equal("107", s[Home + "/btn_buy/text_buyTowerCost"]);
         Assert.Equal("114", screens[1][Home + "/btn_buy/text_buyTowerCost"]);   // 100 × round(1.07², 2)
 
@@ -25,6 +25,9 @@ public class HomeTests
         s = Screen(play.Run("wait 3\n" + Buy + "screen\n"));
         Assert.Equal("位置已满，请合成或回收萌龙", s[TipText]);
         Assert.Equal("5K", s[Coin]);
+        // A save without the highest level offers level 1 and still shows the grid.
+        play.Set(("curMaxTowerLv", 0));
+        Assert.True(Screen(play.Run("wait 3\nscreen\n")).ContainsKey(Tower(0)));
     }
 
     [Fact]
@@ -32,6 +35,7 @@ public class HomeTests
     {
         using var play = new Play().Returning(("cellList", Cells(1, 1, 3, 3, 0)), ("curMaxTowerLv", 3), NoWaves);
         string output = play.Run("wait 3\n" +
+            $"drag {Tower(0)} -\nscreen\n" +           // dropped over nothing: back to its cell
             $"drag {Tower(0)} {Cell(4)}/img_cell\n" +   // move onto an empty cell
             $"drag {Tower(1)} {Tower(4)}\n" +           // same level: merge to 2
             $"drag {Tower(4)} {Tower(2)}\n" +           // other level: swap
@@ -39,11 +43,13 @@ public class HomeTests
             $"drag {Tower(3)} {Home}/btn_delete\nscreen\n" + // the highest level is kept
             $"wait 1\ndrag {Tower(3)} {Tower(4)}\nscreen\n");  // a new highest level
         var screens = Screens(output);
-        var refused = screens[0];
+        Assert.True(screens[0].ContainsKey(Tower(0)));
+        Assert.False(screens[0].ContainsKey(Cell(1) + "/selectNode"));
+        var refused = screens[1];
         Assert.Equal("最高等级的萌龙可不想被卖掉", refused[TipText]);
         Assert.Equal("Lv.3", refused[Lv(3)]);
         Assert.False(refused.ContainsKey(Tower(2)));
-        var s = screens[1];
+        var s = screens[2];
         Assert.Equal("2.18K", s[Coin]);
         Assert.Equal("Lv.4", s[Lv(4)]);
         Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.False(s.ContainsKey(Tower(i)), "cell " + i));
@@ -70,12 +76,15 @@ public class HomeTests
         string guide = Home + "/guide/guide_imgMask/text_guide";
         string output = play.Run(Start + "screen\n" + Buy + Buy + "screen\n" +
             $"drag {Tower(1)} {Tower(0)}\nwait 1\nclick {Panels}PanelNewHero onClaimClick\nwait 1\nscreen\n" +
+            // At step 5 a supply drop's level-1 dragon, in whichever cell it landed, is sold.
+            "wait 35\n" + string.Concat(new[] { 1, 2, 3, 4 }.Select(i => $"drag {Tower(i)} {Home}/btn_delete\n")) + "screen\n" +
             $"drag {Tower(0)} {Cell(3)}/img_cell\n" + Buy + "screen\n" + Buy + "screen\n");
         var screens = Screens(output);
         Assert.Equal(new[] { "点击这里招募一条萌龙", "拖动到这里合成一条新萌龙", "移动萌龙来抵御怪物", "招募更多萌龙并抵御怪物来袭" },
-            screens.Take(4).Select(s => s[guide]));
-        Assert.False(screens[4].ContainsKey(guide));
-        Assert.Equal("Lv.2", screens[4][Lv(3)]);
+            screens.Where((s, i) => i != 3).Take(4).Select(s => s[guide]));
+        Assert.Equal(new[] { Tower(0) }, screens[3].Keys.Where(k => k.EndsWith("Tower(Clone)")));
+        Assert.False(screens[5].ContainsKey(guide));
+        Assert.Equal("Lv.2", screens[5][Lv(3)]);
         Assert.Equal("8", play.Saved()["guide"].ToString());
         Assert.False(Screen(play.Run("wait 3\nscreen\n")).ContainsKey(guide));
     }

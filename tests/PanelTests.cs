@@ -81,12 +81,15 @@ public class PanelTests
         using var play = new Play().Returning(NoWaves, ("sum_loginDayCount", 1));
         string p = Panels + "PanelLucky";
         string spin = $"click {p} onStartClick\nwait 3.5\n";
-        string output = play.Run("wait 3\n" + $"click {Home} onLuckyClick\nwait 0.5\nscreen\n" + spin + "screen\n" +
-            $"click {Panels}PanelRed onCloseClick2\nwait 1\n" + spin + spin + spin + spin + "screen\n" + $"click {p} onStartClick\nscreen\n", "Develop");
+        string open = $"click {Home} onLuckyClick\nwait 0.5\n";
+        // The first spin is closed while the wheel still turns.
+        string output = play.Run("wait 3\n" + open + "screen\n" + $"click {p} onStartClick\nwait 1\nclick {p} onCloseClick\nwait 0.5\nscreen\n" +
+            $"click {Panels}PanelRed onCloseClick2\nwait 1\n" + open + spin + spin + spin + spin + "screen\n" + $"click {p} onStartClick\nscreen\n", "Develop");
         var screens = Screens(output);
         Assert.Equal("剩余次数5/5", screens[0][p + "/panel/text_count"]);
         // A new player's first spin of the day is the red packet: 0.5 yuan.
         Assert.True(screens[1].ContainsKey(Panels + "PanelRed/panel/node_red2"));
+        Assert.False(screens[1].ContainsKey(p));
         Assert.Equal("50", play.Saved()["red"].ToString());
         Assert.Equal("剩余次数0/5", screens[2][p + "/panel/text_count"]);
         // Four diamond slices: 5, 10 or 20 each.

@@ -162,10 +162,16 @@ namespace DG.Tweening
 
         public static void KillAll() => tweens.Clear();
 
-        internal static int Kill(object target)
+        // complete: the tween first jumps to its end and calls OnComplete.
+        internal static int Kill(object target, bool complete = false)
         {
             int n = 0;
-            foreach (var t in tweens.Where(t => !t.nested && ReferenceEquals(t.target, target))) { t.killed = true; n++; }
+            foreach (var t in tweens.Where(t => !t.nested && ReferenceEquals(t.target, target)).ToList())
+            {
+                if (complete) t.Advance(float.MaxValue);
+                t.killed = true;
+                n++;
+            }
             return n;
         }
     }
@@ -259,6 +265,6 @@ namespace DG.Tweening
             return tw;
         }
 
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
 }
