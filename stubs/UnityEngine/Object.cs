@@ -41,7 +41,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Clone.Copy(original, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone.Copy(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Copy(original, parent);
-        public static T FindObjectOfType<T>() where T : Object => Player.roots.ToList().SelectMany(r => r.GetComponentsInChildren<T>()).FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => Player.Roots.SelectMany(r => r.GetComponentsInChildren<T>()).FirstOrDefault();
         public override string ToString() => name;
     }
 
